@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+
+using System.Data.SQLite;
+
+namespace CalraDex.Utils
+{
+    /// <summary>
+    /// Static helpers that inspect and upgrade the SQLite layout of an old data file in place.
+    /// </summary>
+    class SQLUtil
+    {
+        /// <summary>
+        /// Layouts are told apart only by which marker column new_table has; see checkSqlVersion.
+        /// </summary>
+        public enum SQL_VERSION
+        {
+            UPPER_V4,  // Ver.4以上
+            UPPER_V5,  // Ver.5以上
+            UPPER_V6,  // Ver.6以上
+            UPPER_V9,  // Ver.9以上
+            OTHERS     // その他
+        }
+
+        /// <summary>
+        /// new_tableのカラムを順に調べ、最初に見つかった
+        /// UpdatedDateTime / Drawable / Pic1 / IdNum からバージョンを判定する
+        /// </summary>
+        /// <param name="dbPath">対象のデータファイルのパス</param>
+        /// <returns>SQL_VERSION</returns>
+        public static SQL_VERSION checkSqlVersion(string dbPath)
+        {
+            // Version=3 selects the SQLite 3 file format in the System.Data.SQLite connection
+            // string.
+            string connectionString = "Data Source="
+                                    + dbPath
+                                    + ";Version=3;";
+
+            // テーブル情報を取り出す
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
+            {
+                connection.Open();
+
+                string sql = "PRAGMA table_info('new_table');";
+                using (SQLiteCommand sqlCommand = new SQLiteCommand(sql, connection))
+                {
+                    using (SQLiteDataReader reader = sqlCommand.ExecuteReader())
+                    {
+                        // The first marker column met decides the result, so the order of the
+                        // checks below matters only between markers in the same row; column order
+                        // in the table decides which of several markers wins.
+                        while (reader.Read())
+                        {
+                            string wkColumnName = reader["name"].ToString();
+
+                            // 特定のカラム名に応じて状態を決める
+                            if (wkColumnName.Equals("UpdatedDateTime", StringComparison.OrdinalIgnoreCase))
+                            {
+                                return SQL_VERSION.UPPER_V9;
+                            }
+                            else if (wkColumnName.Equals("Drawable", StringComparison.OrdinalIgnoreCase))
+                            {
+                                return SQL_VERSION.UPPER_V6;
+                            }
+                            else if (wkColumnName.Equals("Pic1", StringComparison.OrdinalIgnoreCase))
+                            {
+                                return SQL_VERSION.UPPER_V5;
+                            }
+                            else if (wkColumnName.Equals("IdNum", StringComparison.OrdinalIgnoreCase))
+                            {
+                                return SQL_VERSION.UPPER_V4;
+                            }
+                        }
+                    }
+                }
+            }
+            // Reached when the table has none of the four marker columns.
+            return SQL_VERSION.OTHERS;
+        }
+
+
+        /// <summary>
+        /// Numbers categories, creates the item order table and fills it from new_table; running it
+        /// twice inserts every order row again.
+        /// </summary>
+        public static void migration(string dbPath)
+        {
+            List<string> listCategories = new List<string>();
+            string connectionString = "Data Source="
+                + dbPath
+                + ";Version=3;";
+
+            using (SQLiteConnection connection = new SQLiteConnection(connectionString))
+            {
+                using (SQLiteCommand command = connection.CreateCommand() as SQLiteCommand)
+                {
+                    connection.Open();
+                    // CategoryやUnclassifiedを探す
+                    command.CommandText = "SELECT Title FROM new_table"
+                                          + " WHERE Categoryflag='Category'";
+                    // A SQLiteException here leaves the list empty, so the loops below do nothing
+                    // and only the order table is created.
+                    try
+                    {
+                        using (SQLiteDataReader dataReader = command.ExecuteReader())
+                        {
+                            while (dataReader.Read())
+                            {
+                                // Fails if a Title is NULL, because the cast to string does not
+                                // accept DBNull.
+                                string title = (string)dataReader[0];
+                                listCategories.Add(title);
+                            }
+                        }
+                    }
+                    catch (SQLiteException)
+                    {
+                        // Verが違うときはなにもしない
+                    }
+                    // TableのIdNunで使用されているので、Unclassifiedは0になる
+                    for (int i = 0; i < listCategories.Count; ++i)
+                    {
+                        string category = listCategories[i];
+                        // Categories get IdNum 1, 2, 3… in read order, leaving 0 for Unclassified.
+                        // Example: categories A, B give A=1, B=2.
+                        command.CommandText = "UPDATE new_table SET IdNum="
+                            + (i + 1).ToString() + " WHERE Categoryflag='Category' AND Title=@Title";
+                        // AddWithValue adds a new parameter on every pass; the earlier @Title
+                        // entries stay in the collection.
+                        command.Parameters.AddWithValue("@Title", category);
+                        command.ExecuteNonQuery();
+                    }
+
+                    // テーブルがなかったら作る
+                    command.CommandText = "CREATE TABLE IF NOT EXISTS "
+                        + DBUtil.TABLE_ITEM_ORDER + " "
+                        + "(Title TEXT, Category TEXT, OrderId INTEGER DEFAULT 0)";
+                    command.ExecuteNonQuery();
+
+                    // 全部取得
+                    Dictionary<int, MyDataStructure> allData = new Dictionary<int, MyDataStructure>();
+                    int idx = 0;
+                    // categoryでループ
+                    for (int i = 0; i < listCategories.Count; ++i)
+                    {
+                        // Numbering restarts at 1 for each category. Example: A holding x, y and B
+                        // holding z give x=1, y=2, z=1.
+                        int orderId = 0; // orderIdはカテゴリ単位でふる
+                        string category = listCategories[i];
+                        command.CommandText = "SELECT Title FROM new_table"
+                            + " WHERE Category=@Category";
+                        // Parameters from the update loop are still attached to the command here.
+                        command.Parameters.AddWithValue("@Category", category);
+                        string title = "";
+                        using (SQLiteDataReader dataReader = command.ExecuteReader())
+                        {
+                            while (dataReader.Read())
+                            {
+                                MyDataStructure mds = new MyDataStructure();
+                                orderId++;
+                                title = (string)dataReader[0];
+                                mds.title = title;
+                                mds.category = category;
+                                mds.orderId = orderId; // 仮で同順序を格納しておく
+                                // Keys run 0 to Count-1 without gaps, which the index loop below
+                                // relies on.
+                                allData.Add(idx, mds);
+                                idx++;
+                            }
+                        }
+                    }
+                    for (int i = 0; i < allData.Count; ++i)
+                    {
+                        MyDataStructure mds = allData[i];
+                        command.CommandText = "INSERT INTO " + DBUtil.TABLE_ITEM_ORDER.ToString()
+                            + " (Title, Category, OrderId) VALUES (@Title, @Category, @OrderId)";
+                        // Clearing first keeps only the three parameters of the current row.
+                        command.Parameters.Clear();
+                        command.Parameters.AddWithValue("@Title", mds.title);
+                        command.Parameters.AddWithValue("@Category", mds.category);
+                        command.Parameters.AddWithValue("@OrderId", mds.orderId);
+                        int cd = command.ExecuteNonQuery();
+                    }
+                    connection.Close();
+                }
+            }
+        }
+    }
+}
