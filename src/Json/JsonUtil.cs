@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using CalraDex.Models;
 using CalraDex.Utils;
 using System;
 using System.Collections.Generic;
