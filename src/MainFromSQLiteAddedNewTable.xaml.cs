@@ -117,29 +117,10 @@ namespace CalraDex
 		{
 			// Only a file whose first line starts with JSON_PRFIX is opened. An empty file or any
 			// other first line leaves this window open.
-			using (StreamReader sr = new StreamReader(fileFullPath, Encoding.UTF8))
+			List<string> jsonLines = JsonUtil.readJsonLines(fileFullPath);
+			if (jsonLines != null)
 			{
-				var jsonLines = new List<string>();
-				string line;
-
-				line = sr.ReadLine();
-				if (line != null)
-				{
-					if (line.StartsWith(JsonConst.JSON_PRFIX))
-					{
-						// Strips the prefix from the first line only. With a 4-character prefix, a
-						// 10-character line keeps its last 6 characters.
-						string addFirstLine = line.Substring(JsonConst.JSON_PRFIX.Length, line.Length - JsonConst.JSON_PRFIX.Length);
-						jsonLines.Add(addFirstLine);
-
-						while ((line = sr.ReadLine()) != null)
-						{
-							jsonLines.Add(line);
-						}
-
-						operation_JSON(jsonLines, fileFullPath);
-					}
-				}
+				operation_JSON(jsonLines, fileFullPath);
 			}
 		}
 

@@ -444,7 +444,53 @@ namespace CalraDex.Json
             return JSON_RTN.OK;
         }
 
+        /// <summary>
+        /// Reads a JSON data file as lines, with JsonConst.JSON_PRFIX stripped from the first one.
+        /// Returns null when the first line doesn't start with it (an SQLite file or an empty one).
+        /// </summary>
+        public static List<string> readJsonLines(string fileFullPath)
+        {
+            using (StreamReader sr = new StreamReader(fileFullPath, Encoding.UTF8))
+            {
+                string line = sr.ReadLine();
+                if (line == null || !line.StartsWith(JsonConst.JSON_PRFIX))
+                {
+                    return null;
+                }
+                var jsonLines = new List<string>();
+                jsonLines.Add(line.Substring(JsonConst.JSON_PRFIX.Length));
+                while ((line = sr.ReadLine()) != null)
+                {
+                    jsonLines.Add(line);
+                }
+                return jsonLines;
+            }
+        }
 
+        /// <summary>
+        /// Fills a JsonPkg from the lines of readJsonLines: the header, the entries of every line
+        /// before the BACKUP_NEWLINE separator in order, and the item order of the line after it.
+        /// </summary>
+        public static JsonPkg getJsonPkg(List<string> jsonLines)
+        {
+            JsonPkg jsonPkg = new JsonPkg();
+            jsonPkg.Header = JObject.Parse(jsonLines[0]);
+            jsonPkg.jsonVer = (string)jsonPkg.Header[JsonConst.JSON_VER];
+            jsonPkg.jsonVerInt = int.Parse(jsonPkg.jsonVer);
+            jsonPkg.base64BackupKey = (string)jsonPkg.Header[JsonConst.JSON_KEY_BK];
+            jsonPkg.base64AuthAppKey = (string)jsonPkg.Header[JsonConst.JSON_KEY_AU];
+            jsonPkg.objectList = new JArray();
 
+            int i = 1;
+            for (; i < jsonLines.Count && jsonLines[i] != JsonConst.BACKUP_NEWLINE; i++)
+            {
+                foreach (JToken entry in (JArray)JObject.Parse(jsonLines[i])[JsonConst.JSON_KEY_OB])
+                {
+                    jsonPkg.objectList.Add(entry);
+                }
+            }
+            jsonPkg.iOrderList = (JArray)JObject.Parse(jsonLines[i + 1])[JsonConst.JSON_ITEM_ORDER];
+            return jsonPkg;
+        }
     }
 }

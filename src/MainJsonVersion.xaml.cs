@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Windows;
+using CalraDex.Json;
+using Newtonsoft.Json.Linq;
+
+namespace CalraDex
+{
+	/// <summary>
+	/// MainJsonVersion.xaml の相互作用ロジック
+	/// </summary>
+	public partial class MainJsonVersion : Window
+	{
+		private AES256CipherWithArg mAes256cipher;
+		private JsonPkg mJsonPkg;
+
+		/// <summary>
+		/// JSONのデータファイルの項目を一覧表示する。タイトルはファイルのフルパス
+		/// </summary>
+		/// <param name="jsonLines"></param>
+		/// <param name="fileFullPath"></param>
+		/// <param name="aes256cipher"></param>
+		public MainJsonVersion(List<string> jsonLines, string fileFullPath, AES256CipherWithArg aes256cipher)
+		{
+			InitializeComponent();
+			// DriveUtil.UploadToGoogleDrive reads the file path back from the title.
+			Title = fileFullPath;
+			mAes256cipher = aes256cipher;
+			mJsonPkg = JsonUtil.getJsonPkg(jsonLines);
+
+			string titleKey = AES256Cipher.encryptString(DBUtil.TITLE);
+			foreach (JObject entry in mJsonPkg.objectList)
+			{
+				string title = AES256Cipher.descryptString((string)entry[titleKey]);
+				listBox_items.Items.Add(title.Replace("+[category]", ""));
+			}
+		}
+
+		/// <summary>
+		/// 終了
+		/// </summary>
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void MenuItem_Close_Click(object sender, RoutedEventArgs e)
+		{
+			Close();
+		}
+	}
+}
