@@ -23,8 +23,8 @@ namespace CalraDex.Utils
         }
 
         /// <summary>
-        /// new_tableのカラムを順に調べ、最初に見つかった
-        /// UpdatedDateTime / Drawable / Pic1 / IdNum からバージョンを判定する
+        /// new_tableのカラムを全部調べ、UpdatedDateTime / Drawable / Pic1 / IdNum のうち
+        /// 見つかった一番新しいものからバージョンを判定する
         /// </summary>
         /// <param name="dbPath">対象のデータファイルのパス</param>
         /// <returns>SQL_VERSION</returns>
@@ -46,9 +46,9 @@ namespace CalraDex.Utils
                 {
                     using (SQLiteDataReader reader = sqlCommand.ExecuteReader())
                     {
-                        // The first marker column met decides the result, so the order of the
-                        // checks below matters only between markers in the same row; column order
-                        // in the table decides which of several markers wins.
+                        // A table that grew by added columns lists older markers first, so the
+                        // newest marker found decides the result, whatever the column order.
+                        SQL_VERSION found = SQL_VERSION.OTHERS;
                         while (reader.Read())
                         {
                             string wkColumnName = reader["name"].ToString();
@@ -60,22 +60,22 @@ namespace CalraDex.Utils
                             }
                             else if (wkColumnName.Equals("Drawable", StringComparison.OrdinalIgnoreCase))
                             {
-                                return SQL_VERSION.UPPER_V6;
+                                found = SQL_VERSION.UPPER_V6;
                             }
-                            else if (wkColumnName.Equals("Pic1", StringComparison.OrdinalIgnoreCase))
+                            else if (wkColumnName.Equals("Pic1", StringComparison.OrdinalIgnoreCase) && found != SQL_VERSION.UPPER_V6)
                             {
-                                return SQL_VERSION.UPPER_V5;
+                                found = SQL_VERSION.UPPER_V5;
                             }
-                            else if (wkColumnName.Equals("IdNum", StringComparison.OrdinalIgnoreCase))
+                            else if (wkColumnName.Equals("IdNum", StringComparison.OrdinalIgnoreCase) && found == SQL_VERSION.OTHERS)
                             {
-                                return SQL_VERSION.UPPER_V4;
+                                found = SQL_VERSION.UPPER_V4;
                             }
                         }
+                        // OTHERS when the table has none of the four marker columns.
+                        return found;
                     }
                 }
             }
-            // Reached when the table has none of the four marker columns.
-            return SQL_VERSION.OTHERS;
         }
 
 
