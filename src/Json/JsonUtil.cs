@@ -62,8 +62,7 @@ namespace CalraDex.Json
                 }
             }
 
-            saveFileToJsonCore(fileFullPath, backupPass, authCode, jsonVerString, aes256cipher, dbVersionPkg);
-            return JSON_RTN.OK;
+            return saveFileToJsonCore(fileFullPath, backupPass, authCode, jsonVerString, aes256cipher, dbVersionPkg);
 
         }
 
