@@ -362,7 +362,7 @@ namespace CalraDex
 
         /// <summary>
         /// Empties a category before it is deleted. Titles already in Unclassified are dropped from
-        /// the old category, and the rest are moved there under new OrderIds.
+        /// the old category, and the rest are moved to the end of Unclassified.
         /// </summary>
         public static void moveCategoryToUnclassifiedForDeleteCategory(string dbPath, string plainSelectedCategory)
         {
@@ -401,9 +401,7 @@ namespace CalraDex
                     {
                         //テーブルのTitleが重複していなかったら、max+1のOrderIdでUnclassifiedへ移す。
                         conn.Open();
-                        // The maximum is taken from the category being emptied, not from
-                        // Unclassified.
-                        int maxOrderId = DBUtil.getMaxOrderId_itemOrderTable(dbPath, base64Category);
+                        int maxOrderId = DBUtil.getMaxOrderId_itemOrderTable(dbPath, base64Unclassified);
 
                         // Matching on both title and the old category moves only this one row and
                         // leaves the title's rows in other categories alone.
