@@ -454,6 +454,7 @@ namespace CalraDex
         /// </summary>
         private void checkBox_viewPassword_Checked(object sender, RoutedEventArgs e)
         {
+            syncPasswordPairs();
             MyPasswordBox.Visibility = System.Windows.Visibility.Collapsed;
             textBox_password.Visibility = System.Windows.Visibility.Visible;
 
@@ -473,6 +474,7 @@ namespace CalraDex
 
         private void checkBox_viewPassword_Unchecked(object sender, RoutedEventArgs e)
         {
+            syncPasswordPairs();
             MyPasswordBox.Visibility = System.Windows.Visibility.Visible;
             textBox_password.Visibility = System.Windows.Visibility.Collapsed;
 
@@ -490,8 +492,30 @@ namespace CalraDex
             MyPasswordBox.Focus();
         }
 
+        /// <summary>
+        /// Copies each password row from the box on screen to its hidden twin, so both hold what
+        /// the user typed whichever one setDB and updateDB read.
+        /// </summary>
+        private void syncPasswordPairs()
+        {
+            PasswordBox[] passwordBoxes = { MyPasswordBox, MyPasswordBox2, MyPasswordBox3, MyPasswordBox4, MyPasswordBox5 };
+            TextBox[] textBoxes = { textBox_password, textBox_password2, textBox_password3, textBox_password4, textBox_password5 };
+            for (int i = 0; i < passwordBoxes.Length; i++)
+            {
+                if (textBoxes[i].Visibility == System.Windows.Visibility.Visible)
+                {
+                    passwordBoxes[i].Password = textBoxes[i].Text;
+                }
+                else
+                {
+                    textBoxes[i].Text = passwordBoxes[i].Password;
+                }
+            }
+        }
+
         private void button_OK_Click(object sender, RoutedEventArgs e)
         {
+            syncPasswordPairs();
             // The title is the only required field. Any text passes this check, even if it is all
             // whitespace.
             if (textBox_title.Text == null || textBox_title.Text.Length < 1)
@@ -657,7 +681,7 @@ namespace CalraDex
             string title = textBox_title.Text;
             string id = textBox_userId.Text;
             // The first password is read from the PasswordBox. Rows 2 to 5 are read from their
-            // TextBox twins.
+            // TextBox twins, which syncPasswordPairs has brought in step.
             string pass = MyPasswordBox.Password;
             string url = textBox_url.Text;
             string remarks = textBox_remarks.Text;
