@@ -1,9 +1,11 @@
 using Google.Apis.Auth.OAuth2;
+using Google.Apis.Download;
 using Google.Apis.Drive.v3;
 using Google.Apis.Services;
 using Google.Apis.Upload;
 using Google.Apis.Util.Store;
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Windows;
@@ -48,33 +50,7 @@ namespace CalraDex
                 //ストリームがおかしくなるのでここで出力
                 Trace.WriteLine(windowTitle + "\n" + from_filename + "\t" + local_db_fileId);
 
-                //***********************************
-                //--------認証処理-------
-                //***********************************
-                UserCredential credential;
-                Uri uri1 = new Uri("/Resources/gdrivev3credentials.json", UriKind.Relative);
-                using (var stream =
-                    typeof(App).Assembly.GetManifestResourceStream("CalraDex.Resources.gdrivev3credentials.json"))
-                {
-                    // The file token.json stores the user's access and refresh tokens, and is created
-                    // automatically when the authorization flow completes for the first time.
-                    string credPath = "token.json";
-                    // Blocks on .Result until the user finishes the browser sign-in; cached tokens
-                    // in token.json let this return without a prompt.
-                    credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
-                        GoogleClientSecrets.Load(stream).Secrets,
-                        DriveConst.Scopes,
-                        "info",
-                        System.Threading.CancellationToken.None,
-                        new FileDataStore(credPath, true)).Result;
-                }
-
-                // Create Drive API service.
-                var driveService = new DriveService(new BaseClientService.Initializer()
-                {
-                    HttpClientInitializer = credential,
-                    ApplicationName = DriveConst.ApplicationName,
-                });
+                var driveService = createDriveService();
 
                 //***********************************
                 //--------アップロード-------
@@ -113,6 +89,93 @@ namespace CalraDex
                 return false;
             }
 
+        }
+
+        /// <summary>
+        /// Signs in with the embedded OAuth client (the browser the first time, token.json after
+        /// that) and returns the Drive service.
+        /// </summary>
+        private static DriveService createDriveService()
+        {
+            //***********************************
+            //--------認証処理-------
+            //***********************************
+            UserCredential credential;
+            Uri uri1 = new Uri("/Resources/gdrivev3credentials.json", UriKind.Relative);
+            using (var stream =
+                typeof(App).Assembly.GetManifestResourceStream("CalraDex.Resources.gdrivev3credentials.json"))
+            {
+                // The file token.json stores the user's access and refresh tokens, and is created
+                // automatically when the authorization flow completes for the first time.
+                string credPath = "token.json";
+                // Blocks on .Result until the user finishes the browser sign-in; cached tokens
+                // in token.json let this return without a prompt.
+                credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
+                    GoogleClientSecrets.Load(stream).Secrets,
+                    DriveConst.Scopes,
+                    "info",
+                    System.Threading.CancellationToken.None,
+                    new FileDataStore(credPath, true)).Result;
+            }
+
+            // Create Drive API service.
+            return new DriveService(new BaseClientService.Initializer()
+            {
+                HttpClientInitializer = credential,
+                ApplicationName = DriveConst.ApplicationName,
+            });
+        }
+
+        /// <summary>
+        /// Lists the Drive files this app can reach, names and ids in the same order. False when
+        /// the sign-in or the listing fails.
+        /// </summary>
+        public static bool getFileList(List<string> nameList, List<string> idList)
+        {
+            try
+            {
+                var driveService = createDriveService();
+                string pageToken = null;
+                do
+                {
+                    var request = driveService.Files.List();
+                    request.Fields = "nextPageToken, files(id, name)";
+                    request.PageToken = pageToken;
+                    var fileList = request.Execute();
+                    foreach (var file in fileList.Files)
+                    {
+                        nameList.Add(file.Name);
+                        idList.Add(file.Id);
+                    }
+                    pageToken = fileList.NextPageToken;
+                } while (pageToken != null);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine(ex.Message);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Downloads one Drive file to path. False when the sign-in or the download fails.
+        /// </summary>
+        public static bool DownloadFromGoogleDrive(string fileId, string path)
+        {
+            try
+            {
+                var driveService = createDriveService();
+                using (var ws = new FileStream(path, FileMode.Create))
+                {
+                    return driveService.Files.Get(fileId).DownloadWithStatus(ws).Status == DownloadStatus.Completed;
+                }
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine(ex.Message);
+                return false;
+            }
         }
 
         /// <summary>
