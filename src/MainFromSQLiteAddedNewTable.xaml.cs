@@ -366,18 +366,27 @@ namespace CalraDex
 		}
 
 		/// <summary>
+		/// 選択中のカテゴリ名。未選択ならnull、Unclassifiedならmessageを表示してnull
+		/// </summary>
+		private string getSelectedCategoryExceptUnclassified(string message)
+		{
+			string name = listBox_categories.SelectedItem as string;
+			if (name == Properties.Resources.Unclassified)
+			{
+				MessageBox.Show(message);
+				return null;
+			}
+			return name;
+		}
+
+		/// <summary>
 		/// カテゴリ名の変更。カテゴリの行、項目のCategory、item_order_tableのすべてを変える
 		/// </summary>
 		private void button5_Click(object sender, RoutedEventArgs e)
 		{
-			string name = listBox_categories.SelectedItem as string;
+			string name = getSelectedCategoryExceptUnclassified(Properties.Resources.MSG_NotEditUnclassified);
 			if (name == null)
 			{
-				return;
-			}
-			if (name == Properties.Resources.Unclassified)
-			{
-				MessageBox.Show(Properties.Resources.MSG_NotEditUnclassified);
 				return;
 			}
 			NewCategoryNameInput win = new NewCategoryNameInput(mTmpDBFullPath, name);
@@ -398,14 +407,9 @@ namespace CalraDex
 		/// </summary>
 		private void button6_Click(object sender, RoutedEventArgs e)
 		{
-			string name = listBox_categories.SelectedItem as string;
+			string name = getSelectedCategoryExceptUnclassified(Properties.Resources.MSG_NotDeleteUnclassified);
 			if (name == null)
 			{
-				return;
-			}
-			if (name == Properties.Resources.Unclassified)
-			{
-				MessageBox.Show(Properties.Resources.MSG_NotDeleteUnclassified);
 				return;
 			}
 			if (MessageBox.Show(name + Properties.Resources.MSG_WillBeDeleted, Properties.Resources.ApplicationName,
