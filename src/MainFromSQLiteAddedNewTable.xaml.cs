@@ -64,7 +64,7 @@ namespace CalraDex
 			mBackupPass = backupPass;
 			mAuthCode = authCode;
 
-			listBox_categories.ItemsSource = DBUtil.getPlainCategoryNameList(mTmpDBFullPath);
+			refreshCategories(null);
 
 			MessageBox.Show(Properties.Resources.Msg_Migration);
 		}
