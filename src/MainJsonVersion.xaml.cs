@@ -10,9 +10,6 @@ namespace CalraDex
 	/// </summary>
 	public partial class MainJsonVersion : Window
 	{
-		private AES256CipherWithArg mAes256cipher;
-		private JsonPkg mJsonPkg;
-
 		/// <summary>
 		/// JSONのデータファイルの項目を一覧表示する。タイトルはファイルのフルパス
 		/// </summary>
@@ -24,11 +21,10 @@ namespace CalraDex
 			InitializeComponent();
 			// DriveUtil.UploadToGoogleDrive reads the file path back from the title.
 			Title = fileFullPath;
-			mAes256cipher = aes256cipher;
-			mJsonPkg = JsonUtil.getJsonPkg(jsonLines);
+			JsonPkg jsonPkg = JsonUtil.getJsonPkg(jsonLines);
 
 			string titleKey = AES256Cipher.encryptString(DBUtil.TITLE);
-			foreach (JObject entry in mJsonPkg.objectList)
+			foreach (JObject entry in jsonPkg.objectList)
 			{
 				string title = AES256Cipher.descryptString((string)entry[titleKey]);
 				listBox_items.Items.Add(title.Replace("+[category]", ""));
