@@ -63,6 +63,12 @@ namespace CalraDex
             List<string> jsonLines = JsonUtil.readJsonLines(fileFullPath);
             if (jsonLines != null)
             {
+                // ヘッダーの認証コードはユーザーのパスワードで暗号化されている
+                if (aes256cipher.descryptString(JsonUtil.getJsonPkg(jsonLines).base64AuthAppKey) == null)
+                {
+                    MessageBox.Show(CalraDex.Properties.Resources.MSG_InvalidPassword);
+                    return false;
+                }
                 new MainJsonVersion(jsonLines, fileFullPath, aes256cipher).Show();
                 return true;
             }
