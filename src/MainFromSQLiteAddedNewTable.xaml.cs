@@ -117,10 +117,11 @@ namespace CalraDex
 		}
 
 		/// <summary>
-		/// 選択中のカテゴリの項目一覧を読み直し、タイトルで選択し直す
+		/// 選択中のカテゴリの項目一覧を読み直し、タイトルで選択し直す。選択を一度外すので、同じタイトルでも詳細は読み直される
 		/// </summary>
 		private void refreshItems(string selectTitle)
 		{
+			listBox_items.SelectedItem = null;
 			string category = listBox_categories.SelectedItem as string;
 			listBox_items.ItemsSource = category == null ? null
 				: DBUtil.getBase64TitleList_in_itemOrderTalbe(mTmpDBFullPath, encryptCategory(category))
