@@ -461,11 +461,15 @@ namespace CalraDex
 		}
 
 		/// <summary>
-		/// 開くボタン。TagのテキストボックスのURLをブラウザで開く
+		/// 開くボタン。TagのテキストボックスのURLをブラウザで開く。空なら何もしない
 		/// </summary>
 		private void button_open_url_Click(object sender, RoutedEventArgs e)
 		{
-			Process.Start(((TextBox)((Button)sender).Tag).Text);
+			string url = ((TextBox)((Button)sender).Tag).Text;
+			if (url != "")
+			{
+				Process.Start(url);
+			}
 		}
 
 		private void checkBox_viewPassword_Checked(object sender, RoutedEventArgs e)
