@@ -29,8 +29,7 @@ namespace CalraDex.Json
         public static JSON_RTN saveFileToJsonCore(string fileFullPath, string backupPass, string authCode, string jsonVerString, AES256CipherWithArg aes256cipher)
         {
             DBVersionPkg dbVersionPkg = new DBVersionPkg();
-            saveFileToJsonCore(fileFullPath, backupPass, authCode, jsonVerString, aes256cipher, dbVersionPkg);
-            return JSON_RTN.OK;
+            return saveFileToJsonCore(fileFullPath, backupPass, authCode, jsonVerString, aes256cipher, dbVersionPkg);
         }
 
         /// <summary>

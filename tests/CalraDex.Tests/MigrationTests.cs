@@ -149,6 +149,8 @@ namespace CalraDex.Tests
                 byte[] original = File.ReadAllBytes(file.FileFullPath);
                 Assert.Equal(JsonUtil.JSON_RTN.ERROR,
                     JsonUtil.saveFileToJsonCoreForMigration(file.FileFullPath, "b", "a", "1", file.Cipher));
+                Assert.Equal(JsonUtil.JSON_RTN.ERROR,
+                    JsonUtil.saveFileToJsonCore(file.FileFullPath, "b", "a", "1", file.Cipher));
                 Assert.Equal(original, File.ReadAllBytes(file.FileFullPath));
                 Assert.Null(JsonUtil.readJsonLines(file.FileFullPath));
             }
