@@ -388,8 +388,9 @@ namespace CalraDex
                     {
                         //テーブルのTitleが重複していたらDeleteする。
                         conn.Open();
-                        // The command is reused on every loop pass; AddWithValue adds parameters
-                        // each time, so they pile up from one pass to the next.
+                        // The command is reused on every loop pass, so the last pass's parameters
+                        // are cleared before this pass adds its own.
+                        command.Parameters.Clear();
                         command.CommandText = "DELETE FROM " + DBUtil.TABLE_ITEM_ORDER + " WHERE Title=@Title AND Category=@Category";
                         command.Parameters.AddWithValue("@Title", base64Title);
                         command.Parameters.AddWithValue("@Category", base64Category);
@@ -405,6 +406,7 @@ namespace CalraDex
 
                         // Matching on both title and the old category moves only this one row and
                         // leaves the title's rows in other categories alone.
+                        command.Parameters.Clear();
                         command.CommandText = "UPDATE " + DBUtil.TABLE_ITEM_ORDER + " SET Category=@Unclassified, OrderId=@OrderId WHERE Title=@Title AND Category=@NowCategory";
                         command.Parameters.AddWithValue("@Unclassified", base64Unclassified);
                         command.Parameters.AddWithValue("@OrderId", maxOrderId + 1);
