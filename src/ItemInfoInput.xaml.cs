@@ -305,11 +305,14 @@ namespace CalraDex
         }
 
         /// <summary>
-        /// The PasswordBox and TextBox of each row share one grid cell. Only their visibility
-        /// swaps.
+        /// The PasswordBox and TextBox of each row share one grid cell. Switching views copies
+        /// each password into the control that is shown, so both stay in step.
         /// </summary>
         private void checkBox_viewPassword_Checked(object sender, RoutedEventArgs e)
         {
+            textBox_password.Text = MyPasswordBox.Password;
+            textBox_password2.Text = MyPasswordBox2.Password;
+            textBox_password3.Text = MyPasswordBox3.Password;
             MyPasswordBox.Visibility = Visibility.Collapsed;
             textBox_password.Visibility = Visibility.Visible;
             MyPasswordBox2.Visibility = Visibility.Collapsed;
@@ -321,6 +324,9 @@ namespace CalraDex
 
         private void checkBox_viewPassword_Unchecked(object sender, RoutedEventArgs e)
         {
+            MyPasswordBox.Password = textBox_password.Text;
+            MyPasswordBox2.Password = textBox_password2.Text;
+            MyPasswordBox3.Password = textBox_password3.Text;
             MyPasswordBox.Visibility = Visibility.Visible;
             textBox_password.Visibility = Visibility.Collapsed;
             MyPasswordBox2.Visibility = Visibility.Visible;
@@ -472,7 +478,7 @@ namespace CalraDex
                 //Title
                 string title = textBox_title.Text;
                 string userId = textBox_userId.Text;
-                string pass = MyPasswordBox.Password;
+                string pass = checkBox_viewPassword.IsChecked == true ? textBox_password.Text : MyPasswordBox.Password;
                 string url = textBox_url.Text;
                 string remarks = textBox_remarks.Text;
                 // If no category is selected, SelectedValue is null and ToString throws. The catch
@@ -545,8 +551,8 @@ namespace CalraDex
                         string passTitle = label_input_password.Text;
                         string passTitle2 = label_input_password2.Text;
                         string passTitle3 = label_input_password3.Text;
-                        string pass2 = textBox_password2.Text;
-                        string pass3 = textBox_password3.Text;
+                        string pass2 = checkBox_viewPassword.IsChecked == true ? textBox_password2.Text : MyPasswordBox2.Password;
+                        string pass3 = checkBox_viewPassword.IsChecked == true ? textBox_password3.Text : MyPasswordBox3.Password;
                         string urlNum = getUrlGridVisibleNum().ToString();
                         string urlTitle = label_input_url.Text;
                         string urlTitle2 = label_input_url2.Text;
@@ -660,7 +666,7 @@ namespace CalraDex
                 //Title
                 string title = textBox_title.Text;
                 string userId = textBox_userId.Text;
-                string pass = MyPasswordBox.Password;
+                string pass = checkBox_viewPassword.IsChecked == true ? textBox_password.Text : MyPasswordBox.Password;
                 string url = textBox_url.Text;
                 string remarks = textBox_remarks.Text;
                 string category = this.comboBox_category.SelectedValue.ToString();
@@ -707,8 +713,8 @@ namespace CalraDex
                         string passTitle = label_input_password.Text;
                         string passTitle2 = label_input_password2.Text;
                         string passTitle3 = label_input_password3.Text;
-                        string pass2 = textBox_password2.Text;
-                        string pass3 = textBox_password3.Text;
+                        string pass2 = checkBox_viewPassword.IsChecked == true ? textBox_password2.Text : MyPasswordBox2.Password;
+                        string pass3 = checkBox_viewPassword.IsChecked == true ? textBox_password3.Text : MyPasswordBox3.Password;
                         string urlNum = getUrlGridVisibleNum().ToString();
                         string urlTitle = label_input_url.Text;
                         string urlTitle2 = label_input_url2.Text;

@@ -76,15 +76,17 @@ namespace CalraDex {
     }
 
     /// <summary>
-    /// The two password controls are not linked. Switching views only swaps which one is visible.
+    /// Switching views copies the password into the control that is shown, so both stay in step.
     /// </summary>
     private void checkBox_viewPassword_Checked(object sender, RoutedEventArgs e) {
+      textBox_password.Text = MyPasswordBox.Password;
       MyPasswordBox.Visibility = Visibility.Collapsed;
       textBox_password.Visibility = Visibility.Visible;
       textBox_password.Focus();
     }
 
     private void checkBox_viewPassword_Unchecked(object sender, RoutedEventArgs e) {
+      MyPasswordBox.Password = textBox_password.Text;
       MyPasswordBox.Visibility = Visibility.Visible;
       textBox_password.Visibility = Visibility.Collapsed;
       MyPasswordBox.Focus();
@@ -124,12 +126,12 @@ namespace CalraDex {
 
     /// <summary>
     /// Adds one row to passmgr_table and a matching row to title_table. The password is read from
-    /// MyPasswordBox only.
+    /// the password control that is shown.
     /// </summary>
     private void setDB() {
       string title = textBox_title.Text;
       string userId = textBox_userId.Text;
-      string passwd = MyPasswordBox.Password;
+      string passwd = checkBox_viewPassword.IsChecked == true ? textBox_password.Text : MyPasswordBox.Password;
       string url = textBox_url.Text;
       string remarks = textBox_remarks.Text;
 
@@ -179,7 +181,7 @@ namespace CalraDex {
     private void updateDB() {
       string title = textBox_title.Text;
       string userId = textBox_userId.Text;
-      string passwd = MyPasswordBox.Password;
+      string passwd = checkBox_viewPassword.IsChecked == true ? textBox_password.Text : MyPasswordBox.Password;
       string url = textBox_url.Text;
       string remarks = textBox_remarks.Text;
 
