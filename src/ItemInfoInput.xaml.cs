@@ -415,13 +415,19 @@ namespace CalraDex
                 this.label_input_url3.Text = Properties.Resources.Default_Url3;
             }
             //DB更新処理
+            bool saved;
             if (!this.mEditFlag)
             {
-                setDB();
+                saved = setDB();
             }
             else
             {
-                updateDB();
+                saved = updateDB();
+            }
+            // A failed write has been shown already; the dialog stays open with what was typed.
+            if (!saved)
+            {
+                return;
             }
             // Runs after the DB write, so clearing the fields cannot change what was saved.
             initializeText();
@@ -471,7 +477,7 @@ namespace CalraDex
         /// <summary>
         /// DBの新規INSERT処理
         /// </summary>
-        private void setDB()
+        private bool setDB()
         {
             try
             {
@@ -649,17 +655,19 @@ namespace CalraDex
             }
             catch (Exception ee)
             {
-                // Errors are only reported in a message box and handed to Util.copyText; nothing
-                // is rethrown.
+                // Errors are reported in a message box and handed to Util.copyText; nothing is
+                // rethrown, and false tells the caller the entry was not saved.
                 MessageBox.Show("setDB():\n" + ee.ToString());
                 Util.copyText("setDB():\n" + ee.ToString());
+                return false;
             }
+            return true;
         }
 
         /// <summary>
         /// DBの更新処理
         /// </summary>
-        private void updateDB()
+        private bool updateDB()
         {
             try
             {
@@ -800,7 +808,9 @@ namespace CalraDex
             {
                 MessageBox.Show("updateDB():\n" + ee.ToString());
                 Util.copyText("updateDB():\n" + ee.ToString());
+                return false;
             }
+            return true;
         }
 
         /// <summary>
