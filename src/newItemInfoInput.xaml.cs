@@ -64,6 +64,7 @@ namespace CalraDex
             mItemsList = new List<string>();
             mEditFlag = true;
             mAes256cipher = aes256cipher;
+            orgSelectedCategories = new string[] { category };
 
             getAndSetItemsTitle();
 
@@ -301,6 +302,7 @@ namespace CalraDex
             mItemsList = new List<string>();
             mEditFlag = true;
             mAes256cipher = aes256cipher;
+            orgSelectedCategories = new string[] { category };
 
             getAndSetCategoryTitle();
             getAndSetItemsTitle();
@@ -395,11 +397,12 @@ namespace CalraDex
 
         private void getAndSetCategoryTitle()
         {
-            // Appends every plain category name to the list box. A null result leaves the list
-            // unchanged.
+            // Fills the list box with every plain category name, replacing what an earlier call
+            // put there. A null result leaves the list unchanged.
             var resultList = DBUtil.getPlainCategoryNameList(mDbPath);
             if (resultList != null)
             {
+                getListBox().Items.Clear();
                 var toggleButtonTemplate = comboBox_multicategory.Template;
                 var categoryToggleButton = (ToggleButton)toggleButtonTemplate.FindName("categoryToggleButton", comboBox_multicategory);
 
