@@ -870,8 +870,8 @@ namespace CalraDex
                 command.Parameters.AddWithValue("@Option2", DBUtil.ENC_EMPTY);
                 command.Parameters.AddWithValue("@Option3", DBUtil.ENC_EMPTY);
                 command.Parameters.AddWithValue("@Remarks", encRemarks);
-                // A failed insert only shows a message. The order-table inserts below still run
-                // with this title.
+                // A failed insert only shows a message, and no order rows are written for the
+                // item that was not saved.
                 try
                 {
                     command.ExecuteNonQuery();
@@ -879,6 +879,7 @@ namespace CalraDex
                 catch (SQLiteException)
                 {
                     MessageBox.Show(Properties.Resources.SQLiteToJsonPleaseSave, Properties.Resources.ApplicationName, MessageBoxButton.OK, MessageBoxImage.Information);
+                    return;
                 }
 
                 // One order row per selected category, all under the same encrypted title.
