@@ -1127,7 +1127,7 @@ namespace CalraDex
             bool PasswordLowerAlphabet = Properties.Settings.Default.PasswordLowerAlphabet;
             bool PasswordCapitalAlphabet = Properties.Settings.Default.PasswordCapitalAlphabet;
             bool PasswordSign = Properties.Settings.Default.PasswordSign;
-            // With all four sets enabled, the pool is 10 + 26 + 26 + 9 = 71 characters.
+            // With all four sets enabled, the pool is 10 + 26 + 26 + 7 = 69 characters.
             string chars = "";
             if (PasswordNum)
                 chars += "0123456789";
@@ -1136,7 +1136,7 @@ namespace CalraDex
             if (PasswordCapitalAlphabet)
                 chars += "ABCDEFGHIJKLNMOPQRSTUVWXYZ";
             if (PasswordSign)
-                chars += "#$-=?[[]-";
+                chars += "#$-=?[]";
             if (!PasswordNum && !PasswordLowerAlphabet &&
                 !PasswordCapitalAlphabet && !PasswordSign)
             {
