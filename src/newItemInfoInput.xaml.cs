@@ -615,7 +615,12 @@ namespace CalraDex
 
             if (!mEditFlag)
             {
-                setDB();
+                // A failed insert has been shown already; the dialog stays open with what was
+                // typed.
+                if (!setDB())
+                {
+                    return;
+                }
             }
             else
             {
@@ -679,7 +684,7 @@ namespace CalraDex
             DialogResult = false;
         }
 
-        private void setDB()
+        private bool setDB()
         {
             string title = textBox_title.Text;
             string id = textBox_userId.Text;
@@ -870,8 +875,8 @@ namespace CalraDex
                 command.Parameters.AddWithValue("@Option2", DBUtil.ENC_EMPTY);
                 command.Parameters.AddWithValue("@Option3", DBUtil.ENC_EMPTY);
                 command.Parameters.AddWithValue("@Remarks", encRemarks);
-                // A failed insert only shows a message, and no order rows are written for the
-                // item that was not saved.
+                // A failed insert shows a message and returns false, and no order rows are
+                // written for the item that was not saved.
                 try
                 {
                     command.ExecuteNonQuery();
@@ -879,7 +884,7 @@ namespace CalraDex
                 catch (SQLiteException)
                 {
                     MessageBox.Show(Properties.Resources.SQLiteToJsonPleaseSave, Properties.Resources.ApplicationName, MessageBoxButton.OK, MessageBoxImage.Information);
-                    return;
+                    return false;
                 }
 
                 // One order row per selected category, all under the same encrypted title.
@@ -911,6 +916,7 @@ namespace CalraDex
 
                 connection.Close();
             }
+            return true;
         }
 
         private void updateDB()
