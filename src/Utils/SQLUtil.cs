@@ -125,8 +125,8 @@ namespace CalraDex.Utils
                         // Example: categories A, B give A=1, B=2.
                         command.CommandText = "UPDATE new_table SET IdNum="
                             + (i + 1).ToString() + " WHERE Categoryflag='Category' AND Title=@Title";
-                        // AddWithValue adds a new parameter on every pass; the earlier @Title
-                        // entries stay in the collection.
+                        // The command is reused, so the last pass's @Title is cleared first.
+                        command.Parameters.Clear();
                         command.Parameters.AddWithValue("@Title", category);
                         command.ExecuteNonQuery();
                     }
@@ -149,7 +149,8 @@ namespace CalraDex.Utils
                         string category = listCategories[i];
                         command.CommandText = "SELECT Title FROM new_table"
                             + " WHERE Category=@Category";
-                        // Parameters from the update loop are still attached to the command here.
+                        // Parameters from the update loop or the last pass are cleared first.
+                        command.Parameters.Clear();
                         command.Parameters.AddWithValue("@Category", category);
                         string title = "";
                         using (SQLiteDataReader dataReader = command.ExecuteReader())
