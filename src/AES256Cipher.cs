@@ -13,9 +13,9 @@ namespace CalraDex
             return CIPHER.encryptString(plain);
         }
 
-        public static string descryptString(string base64String)
+        public static string decryptString(string base64String)
         {
-            return CIPHER.descryptString(base64String);
+            return CIPHER.decryptString(base64String);
         }
     }
 }

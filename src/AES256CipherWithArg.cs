@@ -43,7 +43,7 @@ namespace CalraDex
         /// <summary>
         /// 復号できない(null、Base64でない、別の鍵の暗号文)ときはnullを返す
         /// </summary>
-        public string descryptString(string base64String)
+        public string decryptString(string base64String)
         {
             try
             {

@@ -64,7 +64,7 @@ namespace CalraDex
             if (jsonLines != null)
             {
                 // ヘッダーの認証コードはユーザーのパスワードで暗号化されている
-                if (aes256cipher.descryptString(JsonUtil.getJsonPkg(jsonLines).base64AuthAppKey) == null)
+                if (aes256cipher.decryptString(JsonUtil.getJsonPkg(jsonLines).base64AuthAppKey) == null)
                 {
                     MessageBox.Show(CalraDex.Properties.Resources.MSG_InvalidPassword);
                     return false;

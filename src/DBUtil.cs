@@ -87,7 +87,7 @@ namespace CalraDex
         {
             // A null result is taken to mean the value does not decrypt with the current cipher,
             // so it is kept as is and only its line ending is normalized.
-            string previousPlain = AES256Cipher.descryptString(base64String);
+            string previousPlain = AES256Cipher.decryptString(base64String);
             if (previousPlain == null)
             {
                 // Strips every newline and appends exactly one, so stored values always end in a
@@ -183,7 +183,7 @@ namespace CalraDex
                         while (reader.Read())
                         {
                             string itemValue = (string)reader[0];
-                            string plain = AES256Cipher.descryptString(itemValue);
+                            string plain = AES256Cipher.decryptString(itemValue);
                             strlst.Add(plain);
 
 
@@ -247,7 +247,7 @@ namespace CalraDex
                         while (reader.Read())
                         {
 
-                            string itemValue = AES256Cipher.descryptString((string)reader[DBUtil.CATEGORY]);
+                            string itemValue = AES256Cipher.decryptString((string)reader[DBUtil.CATEGORY]);
                             strlst.Add(itemValue);
 
 
@@ -519,7 +519,7 @@ namespace CalraDex
                         if (reader.Read())
                         {
                             string res = (string)reader[key];
-                            string retstr = aes.descryptString(res);
+                            string retstr = aes.decryptString(res);
                             conn.Close();
                             return retstr;
 
@@ -579,7 +579,7 @@ namespace CalraDex
                     while (reader.Read())
                     {
                         string itemValue = (string)reader[0];
-                        string plain = AES256Cipher.descryptString(itemValue);
+                        string plain = AES256Cipher.decryptString(itemValue);
                         // Removes the internal "+[category]" marker so callers get the name as the
                         // user typed it.
                         plain = plain.Replace("+[category]", "");

@@ -262,7 +262,7 @@ namespace CalraDex
                     {
                         // SELECTのTitle列を指定
                         string title = (string)reader["Title"];
-                        string name = AES256Cipher.descryptString(title);
+                        string name = AES256Cipher.decryptString(title);
                         // Strips the suffix that setDB and updateDB append, so the combo shows
                         // bare names. SelectedValue then matches these bare names.
                         name = name.Replace("+[category]", "");
@@ -294,7 +294,7 @@ namespace CalraDex
                     {
                         // SELECTのTitle列を指定
                         string title = (string)reader["Title"];
-                        string name = AES256Cipher.descryptString(title);
+                        string name = AES256Cipher.decryptString(title);
                         // Kept decrypted, so the check compares the plain text that is typed.
                         this.mItemsList.Add(name);
                     }

@@ -66,7 +66,7 @@ namespace CalraDex {
           using (SQLiteDataReader reader = sqlCommand.ExecuteReader()) {
             while (reader.Read()) {
               string encryptedVal = (string)reader[0];
-              string val = AES256Cipher.descryptString(encryptedVal);
+              string val = AES256Cipher.decryptString(encryptedVal);
               mItemsList.Add(val);
             }
           }

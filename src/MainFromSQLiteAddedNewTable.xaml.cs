@@ -125,7 +125,7 @@ namespace CalraDex
 			string category = listBox_categories.SelectedItem as string;
 			listBox_items.ItemsSource = category == null ? null
 				: DBUtil.getBase64TitleList_in_itemOrderTalbe(mTmpDBFullPath, encryptCategory(category))
-					.Select(AES256Cipher.descryptString).ToList();
+					.Select(AES256Cipher.decryptString).ToList();
 			listBox_items.SelectedItem = selectTitle;
 		}
 
@@ -163,7 +163,7 @@ namespace CalraDex
 					// The first ID and password carry the user's cipher outside AES256Cipher.
 					mIdRows.Values[0] = decryptTwoLayers(Util.getStringFromObject(reader[DBUtil.ID]));
 					mPassRows.Values[0] = decryptTwoLayers(Util.getStringFromObject(reader[DBUtil.PW]));
-					mRemarks = AES256Cipher.descryptString(Util.getStringFromObject(reader[DBUtil.REMARKS]));
+					mRemarks = AES256Cipher.decryptString(Util.getStringFromObject(reader[DBUtil.REMARKS]));
 				}
 			}
 
@@ -204,7 +204,7 @@ namespace CalraDex
 			{
 				parts.Add(Const.NOT_SHOW);
 			}
-			return parts.Select(part => part == Const.NOT_SHOW ? "" : AES256Cipher.descryptString(part) ?? "").ToArray();
+			return parts.Select(part => part == Const.NOT_SHOW ? "" : AES256Cipher.decryptString(part) ?? "").ToArray();
 		}
 
 		/// <summary>
@@ -212,11 +212,11 @@ namespace CalraDex
 		/// </summary>
 		private string decryptTwoLayers(string value)
 		{
-			if (AES256Cipher.descryptString(value) == null)
+			if (AES256Cipher.decryptString(value) == null)
 			{
-				value = mAes256cipher.descryptString(value);
+				value = mAes256cipher.decryptString(value);
 			}
-			return AES256Cipher.descryptString(value) ?? "";
+			return AES256Cipher.decryptString(value) ?? "";
 		}
 
 		private static void showRows(ItemRows rows, Label[] labels, TextBox[] textBoxes, Grid[] grids)

@@ -26,7 +26,7 @@ namespace CalraDex
 			string titleKey = AES256Cipher.encryptString(DBUtil.TITLE);
 			foreach (JObject entry in jsonPkg.objectList)
 			{
-				string title = AES256Cipher.descryptString((string)entry[titleKey]);
+				string title = AES256Cipher.decryptString((string)entry[titleKey]);
 				listBox_items.Items.Add(title.Replace("+[category]", ""));
 			}
 		}

@@ -74,7 +74,7 @@ namespace CalraDex
 
 						// A NULL Title makes this cast throw InvalidCastException.
 						title = (string)reader[0];
-						dec = AES256Cipher.descryptString(title);
+						dec = AES256Cipher.decryptString(title);
 						// Removes every "+[category]" marker so the list holds names in the form
 						// typed into this dialog.
 						dec = dec.Replace("+[category]", "");

@@ -443,7 +443,7 @@ namespace CalraDex
                     {
                         // Title must be non-null text; a DBNull cell fails this cast.
                         string orgTitle = (string)reader[0];
-                        string nextTitle = AES256Cipher.descryptString(orgTitle);
+                        string nextTitle = AES256Cipher.decryptString(orgTitle);
                         mItemsList.Add(nextTitle);
                     }
                 }

@@ -156,7 +156,7 @@ namespace CalraDex.Json
                                 string categoryflag = Util.getStringFromObject(reader[DBUtil.CATEGORY_FLAG]);
                                 string openflag = Util.getStringFromObject(reader[DBUtil.OPEN_FLAG]);
 
-                                string titleTmp = AES256Cipher.descryptString(title);
+                                string titleTmp = AES256Cipher.decryptString(title);
 
 
                                 string categoryTmpFlag = categoryflag;
@@ -180,13 +180,13 @@ namespace CalraDex.Json
                                     // decrypts twice with the default cipher, one layer is
                                     // removed, so the value written is readable once by
                                     // AES256Cipher.
-                                    if (AES256Cipher.descryptString(id) == null)
+                                    if (AES256Cipher.decryptString(id) == null)
                                     {
-                                        id = aes256cipher.descryptString(id);
+                                        id = aes256cipher.decryptString(id);
                                     }
-                                    if (AES256Cipher.descryptString(AES256Cipher.descryptString(id)) != null)
+                                    if (AES256Cipher.decryptString(AES256Cipher.decryptString(id)) != null)
                                     {
-                                        id = AES256Cipher.descryptString(id);
+                                        id = AES256Cipher.decryptString(id);
 
                                     }
                                     string id2 = Util.getStringFromObject(reader[DBUtil.ID2]);
@@ -204,14 +204,14 @@ namespace CalraDex.Json
                                     // The password goes through the same two-step normalisation as
                                     // the id. Id2, id3, pass2 and pass3 are copied exactly as
                                     // stored.
-                                    if (AES256Cipher.descryptString(pass) == null)
+                                    if (AES256Cipher.decryptString(pass) == null)
                                     {
-                                        pass = aes256cipher.descryptString(pass);
+                                        pass = aes256cipher.decryptString(pass);
 
                                     }
-                                    if (AES256Cipher.descryptString(AES256Cipher.descryptString(pass)) != null)
+                                    if (AES256Cipher.decryptString(AES256Cipher.decryptString(pass)) != null)
                                     {
-                                        pass = AES256Cipher.descryptString(pass);
+                                        pass = AES256Cipher.decryptString(pass);
                                     }
                                     string pass2 = Util.getStringFromObject(reader[DBUtil.PW2]);
 

@@ -13,7 +13,7 @@ namespace CalraDex.Tests
             Assert.EndsWith("\n", enc);
             Assert.Equal(enc, AES256Cipher.encryptString("Bank+[category]"));
             Assert.NotEqual(enc, AES256Cipher.encryptString("Bank"));
-            Assert.Equal("Bank+[category]", AES256Cipher.descryptString(enc));
+            Assert.Equal("Bank+[category]", AES256Cipher.decryptString(enc));
         }
 
         [Fact]
@@ -23,15 +23,15 @@ namespace CalraDex.Tests
             string inner = AES256Cipher.encryptString("user@example.com");
             string outer = cipher.encryptString(inner);
             Assert.Equal(outer, new AES256CipherWithArg("secret").encryptString(inner));
-            Assert.Equal(inner, cipher.descryptString(outer));
+            Assert.Equal(inner, cipher.decryptString(outer));
 
             // A wrong password, the other layer's key and non-ciphertext all read as null.
-            Assert.Null(new AES256CipherWithArg("wrong").descryptString(outer));
-            Assert.Null(AES256Cipher.descryptString(outer));
-            Assert.Null(cipher.descryptString(inner));
-            Assert.Null(cipher.descryptString(null));
-            Assert.Null(cipher.descryptString("not base64!"));
-            Assert.Null(cipher.descryptString(DBUtil.ENC_EMPTY));
+            Assert.Null(new AES256CipherWithArg("wrong").decryptString(outer));
+            Assert.Null(AES256Cipher.decryptString(outer));
+            Assert.Null(cipher.decryptString(inner));
+            Assert.Null(cipher.decryptString(null));
+            Assert.Null(cipher.decryptString("not base64!"));
+            Assert.Null(cipher.decryptString(DBUtil.ENC_EMPTY));
         }
 
         [Theory]

@@ -32,7 +32,7 @@ namespace CalraDex.Tests
             using (var file = OrderTableFile())
             {
                 Assert.Equal(new[] { "early", "shared", "late" },
-                    DBUtil.getBase64TitleList_in_itemOrderTalbe(file.FileFullPath, Bank).Select(AES256Cipher.descryptString));
+                    DBUtil.getBase64TitleList_in_itemOrderTalbe(file.FileFullPath, Bank).Select(AES256Cipher.decryptString));
                 Assert.Empty(DBUtil.getBase64TitleList_in_itemOrderTalbe(file.FileFullPath, AES256Cipher.encryptString("Shop+[category]")));
 
                 Assert.True(DBUtil.isAlreadyExisits_In_ItemOrderTable(file.FileFullPath, AES256Cipher.encryptString("late"), Bank));
@@ -52,7 +52,7 @@ namespace CalraDex.Tests
                 DBUtil.deleteItemFrom_itemOrderTable_MultipleItems(file.FileFullPath);
 
                 var rows = DataFile.Query(file.FileFullPath, "SELECT Title, Category, OrderId FROM item_order_table ORDER BY Category, OrderId")
-                    .Select(r => AES256Cipher.descryptString((string)r[0]) + "|" + AES256Cipher.descryptString((string)r[1]) + "|" + r[2]);
+                    .Select(r => AES256Cipher.decryptString((string)r[0]) + "|" + AES256Cipher.decryptString((string)r[1]) + "|" + r[2]);
                 Assert.Equal(new[] { "late|Bank+[category]|1", "early|Bank+[category]|2", "shared|Bank+[category]|3", "shared|Mail+[category]|1" },
                     rows.OrderBy(r => r.Split('|')[1]).ThenBy(r => r.Split('|')[2]));
             }

@@ -17,7 +17,7 @@ namespace CalraDex.Tests
 
         private static string Plain(JToken entry, string column)
         {
-            return AES256Cipher.descryptString((string)entry[Key(column)]);
+            return AES256Cipher.decryptString((string)entry[Key(column)]);
         }
 
         /// <summary>Opens the file as App and the window do, then runs the window's 移行 menu.</summary>
@@ -64,7 +64,7 @@ namespace CalraDex.Tests
                 Assert.Equal(2, pkg.jsonVerInt);
                 Assert.Equal(backupPass, pkg.base64BackupKey);
                 Assert.Equal(authCode, pkg.base64AuthAppKey);
-                Assert.Equal("auth code", file.Cipher.descryptString(pkg.base64AuthAppKey));
+                Assert.Equal("auth code", file.Cipher.decryptString(pkg.base64AuthAppKey));
 
                 Assert.Equal(new[] { "Bank+[category]", "Mail+[category]", "first", "second", "third" },
                     pkg.objectList.Select(e => Plain(e, DBUtil.TITLE)));
@@ -170,13 +170,13 @@ namespace CalraDex.Tests
                 SQLUtil.migration(file.FileFullPath);
 
                 var categories = DataFile.Query(file.FileFullPath, "SELECT Title, IdNum FROM new_table WHERE Categoryflag='Category'")
-                    .Select(r => AES256Cipher.descryptString((string)r[0]) + "=" + r[1]);
+                    .Select(r => AES256Cipher.decryptString((string)r[0]) + "=" + r[1]);
                 Assert.Equal(new[] { "Bank+[category]=1", "Mail+[category]=2", "Shop+[category]=3" }, categories);
                 Assert.Equal(new[] { "Bank", "Mail", "Shop" }, DBUtil.getPlainCategoryNameList(file.FileFullPath));
                 Assert.Equal(new[] { "a", "c" }, DBUtil.getBase64TitleList_in_itemOrderTalbe(file.FileFullPath,
-                    AES256Cipher.encryptString("Bank+[category]")).Select(AES256Cipher.descryptString));
+                    AES256Cipher.encryptString("Bank+[category]")).Select(AES256Cipher.decryptString));
                 var order = DataFile.Query(file.FileFullPath, "SELECT Title, OrderId FROM item_order_table")
-                    .Select(r => AES256Cipher.descryptString((string)r[0]) + "=" + r[1]);
+                    .Select(r => AES256Cipher.decryptString((string)r[0]) + "=" + r[1]);
                 Assert.Equal(new[] { "a=1", "c=2", "b=1" }, order);
             }
         }
