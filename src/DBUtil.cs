@@ -108,7 +108,7 @@ namespace CalraDex
         /// Returns the encrypted titles of one category in OrderId order; if the query fails the
         /// list comes back empty or partly filled, with no error raised.
         /// </summary>
-        public static List<string> getBase64TitleList_in_itemOrderTalbe(
+        public static List<string> getBase64TitleList_in_itemOrderTable(
             string dbPath,
             string base64Category)
         {
@@ -214,7 +214,7 @@ namespace CalraDex
         /// True when at least one row with this title and category exists; a failed query reads as
         /// false.
         /// </summary>
-        public static bool isAlreadyExisits_In_ItemOrderTable(string dbPath, string base64Title, string base64Category)
+        public static bool isAlreadyExists_In_ItemOrderTable(string dbPath, string base64Title, string base64Category)
         {
             string[] strlst = getItems_in_itemOrderTable(dbPath, base64Title, base64Category);
             if (strlst.Length >= 1) return true;
@@ -225,7 +225,7 @@ namespace CalraDex
         /// <summary>
         /// Looks up every category that holds this title, decrypted and in OrderId order.
         /// </summary>
-        public static string[] getPlainCategories_itemOrderTalbe(string dbPath, string plainTitle)
+        public static string[] getPlainCategories_itemOrderTable(string dbPath, string plainTitle)
         {
 
             List<string> strlst = new List<string>();
@@ -378,13 +378,13 @@ namespace CalraDex
             {
 
                 //defaultUnclassifiedを持っていたら、
-                List<string> base64titleList_NowCategory = DBUtil.getBase64TitleList_in_itemOrderTalbe(dbPath, base64Category);
+                List<string> base64titleList_NowCategory = DBUtil.getBase64TitleList_in_itemOrderTable(dbPath, base64Category);
 
                 foreach (string base64Title in base64titleList_NowCategory)
                 {
                     // Moving a title already in Unclassified would leave two identical rows, so
                     // the old row is deleted instead.
-                    if (DBUtil.isAlreadyExisits_In_ItemOrderTable(dbPath, base64Title, base64Unclassified))
+                    if (DBUtil.isAlreadyExists_In_ItemOrderTable(dbPath, base64Title, base64Unclassified))
                     {
                         //テーブルのTitleが重複していたらDeleteする。
                         conn.Open();
@@ -599,9 +599,9 @@ namespace CalraDex
         /// Deletes only the category row itself; item rows that point to it stay unless they were
         /// moved beforehand.
         /// </summary>
-        public static void deletePlainCategoryFromNewTable(string dbPath, string planeCategory)
+        public static void deletePlainCategoryFromNewTable(string dbPath, string plainCategory)
         {
-            string base64Category = AES256Cipher.encryptString(planeCategory + "+[category]");
+            string base64Category = AES256Cipher.encryptString(plainCategory + "+[category]");
             string dbConnectionString = "Data Source=" + dbPath + ";Version=3;";
             using (SQLiteConnection conn = new SQLiteConnection(dbConnectionString))
             using (SQLiteCommand command = conn.CreateCommand())

@@ -124,7 +124,7 @@ namespace CalraDex
 			listBox_items.SelectedItem = null;
 			string category = listBox_categories.SelectedItem as string;
 			listBox_items.ItemsSource = category == null ? null
-				: DBUtil.getBase64TitleList_in_itemOrderTalbe(mTmpDBFullPath, encryptCategory(category))
+				: DBUtil.getBase64TitleList_in_itemOrderTable(mTmpDBFullPath, encryptCategory(category))
 					.Select(AES256Cipher.decryptString).ToList();
 			listBox_items.SelectedItem = selectTitle;
 		}
@@ -265,7 +265,7 @@ namespace CalraDex
 				mPassRows.Labels[3], mPassRows.Values[3], mPassRows.Num >= 4,
 				mPassRows.Labels[4], mPassRows.Values[4], mPassRows.Num >= 5,
 				(string)listBox_categories.SelectedItem,
-				DBUtil.getPlainCategories_itemOrderTalbe(mTmpDBFullPath, title),
+				DBUtil.getPlainCategories_itemOrderTable(mTmpDBFullPath, title),
 				mUrlRows.Labels[0], mUrlRows.Values[0],
 				mUrlRows.Labels[1], mUrlRows.Values[1], mUrlRows.Num >= 2,
 				mUrlRows.Labels[2], mUrlRows.Values[2], mUrlRows.Num >= 3,

@@ -1139,7 +1139,7 @@ namespace CalraDex
 
                     // The existence check uses the original title, because the order rows still
                     // carry it. Rows inserted here carry the new title.
-                    if (!DBUtil.isAlreadyExisits_In_ItemOrderTable(mDbPath, AES256Cipher.encryptString(mOrgTitle), encCategory))
+                    if (!DBUtil.isAlreadyExists_In_ItemOrderTable(mDbPath, AES256Cipher.encryptString(mOrgTitle), encCategory))
                     {
                         int orderId = DBUtil.getMaxOrderId_itemOrderTable(mDbPath, encCategory);
 

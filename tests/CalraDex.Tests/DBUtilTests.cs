@@ -32,11 +32,11 @@ namespace CalraDex.Tests
             using (var file = OrderTableFile())
             {
                 Assert.Equal(new[] { "early", "shared", "late" },
-                    DBUtil.getBase64TitleList_in_itemOrderTalbe(file.FileFullPath, Bank).Select(AES256Cipher.decryptString));
-                Assert.Empty(DBUtil.getBase64TitleList_in_itemOrderTalbe(file.FileFullPath, AES256Cipher.encryptString("Shop+[category]")));
+                    DBUtil.getBase64TitleList_in_itemOrderTable(file.FileFullPath, Bank).Select(AES256Cipher.decryptString));
+                Assert.Empty(DBUtil.getBase64TitleList_in_itemOrderTable(file.FileFullPath, AES256Cipher.encryptString("Shop+[category]")));
 
-                Assert.True(DBUtil.isAlreadyExisits_In_ItemOrderTable(file.FileFullPath, AES256Cipher.encryptString("late"), Bank));
-                Assert.False(DBUtil.isAlreadyExisits_In_ItemOrderTable(file.FileFullPath, AES256Cipher.encryptString("late"), Mail));
+                Assert.True(DBUtil.isAlreadyExists_In_ItemOrderTable(file.FileFullPath, AES256Cipher.encryptString("late"), Bank));
+                Assert.False(DBUtil.isAlreadyExists_In_ItemOrderTable(file.FileFullPath, AES256Cipher.encryptString("late"), Mail));
                 Assert.True(DBUtil.titleIsInMultiCategory(file.FileFullPath, "shared"));
                 Assert.False(DBUtil.titleIsInMultiCategory(file.FileFullPath, "late"));
             }

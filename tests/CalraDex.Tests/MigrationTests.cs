@@ -173,7 +173,7 @@ namespace CalraDex.Tests
                     .Select(r => AES256Cipher.decryptString((string)r[0]) + "=" + r[1]);
                 Assert.Equal(new[] { "Bank+[category]=1", "Mail+[category]=2", "Shop+[category]=3" }, categories);
                 Assert.Equal(new[] { "Bank", "Mail", "Shop" }, DBUtil.getPlainCategoryNameList(file.FileFullPath));
-                Assert.Equal(new[] { "a", "c" }, DBUtil.getBase64TitleList_in_itemOrderTalbe(file.FileFullPath,
+                Assert.Equal(new[] { "a", "c" }, DBUtil.getBase64TitleList_in_itemOrderTable(file.FileFullPath,
                     AES256Cipher.encryptString("Bank+[category]")).Select(AES256Cipher.decryptString));
                 var order = DataFile.Query(file.FileFullPath, "SELECT Title, OrderId FROM item_order_table")
                     .Select(r => AES256Cipher.decryptString((string)r[0]) + "=" + r[1]);
