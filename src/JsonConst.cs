@@ -7,7 +7,7 @@ namespace CalraDex {
     }
 
     public static string SUPPORTED_JSON_VER = "2";
-    public static string JSON_PRFIX = "ykmspk52m";
+    public static string JSON_PREFIX = "ykmspk52m";
     public static string JSON_KEY_BK = "NiG0x8wY";
     public static string JSON_KEY_AU = "Xg1yC5op";
     public static string JSON_KEY_OB = "object_list";

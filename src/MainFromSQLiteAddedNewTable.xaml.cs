@@ -29,7 +29,7 @@ namespace CalraDex
 		private bool mIsUpperV6 = false;
 
 		private AES256CipherWithArg mAes256cipher;
-		private JObject mJObect;
+		private JObject mJObject;
 		private string mTmpDBFullPath;
 
 		private string mBackupPass;
@@ -547,7 +547,7 @@ namespace CalraDex
 		/// <returns></returns>
 		private void checkJsonOrSqliteAndOpenFile(string fileFullPath)
 		{
-			// Only a file whose first line starts with JSON_PRFIX is opened. An empty file or any
+			// Only a file whose first line starts with JSON_PREFIX is opened. An empty file or any
 			// other first line leaves this window open.
 			List<string> jsonLines = JsonUtil.readJsonLines(fileFullPath);
 			if (jsonLines != null)

@@ -428,9 +428,8 @@ namespace CalraDex
 
         private void getAndSetItemsTitle()
         {
-            string connetionString = null;
-            connetionString = "Data Source=" + mDbPath + ";Version=3;";
-            using (var connection = new SQLiteConnection(connetionString))
+            string connectionString = "Data Source=" + mDbPath + ";Version=3;";
+            using (var connection = new SQLiteConnection(connectionString))
             using (SQLiteCommand command = connection.CreateCommand())
             {
                 connection.Open();
@@ -706,10 +705,8 @@ namespace CalraDex
             }
 
             // InsertとかUpdateとかDeleteする場合はExecuteNonQuery
-            string connetionString = null;
-
-            connetionString = "Data Source=" + mDbPath + ";Version=3;";
-            using (var connection = new SQLiteConnection(connetionString))
+            string connectionString = "Data Source=" + mDbPath + ";Version=3;";
+            using (var connection = new SQLiteConnection(connectionString))
             using (SQLiteCommand command = connection.CreateCommand())
             {
                 connection.Open();
@@ -931,10 +928,9 @@ namespace CalraDex
             IList items = listBox.SelectedItems;
 
             // InsertとかUpdateとかDeleteする場合はExecuteNonQuery
-            string connetionString = null;
-            connetionString = "Data Source=" + mDbPath + ";Version=3;";
+            string connectionString = "Data Source=" + mDbPath + ";Version=3;";
 
-            using (var connection = new SQLiteConnection(connetionString))
+            using (var connection = new SQLiteConnection(connectionString))
             using (SQLiteCommand command = connection.CreateCommand())
             {
                 connection.Open();
@@ -1629,20 +1625,20 @@ namespace CalraDex
             int len = Properties.Settings.Default.PasswordLength;
             bool number = Properties.Settings.Default.PasswordNum;
             bool lowalphabet = Properties.Settings.Default.PasswordLowerAlphabet;
-            bool capalphalet = Properties.Settings.Default.PasswordCapitalAlphabet;
+            bool capalphabet = Properties.Settings.Default.PasswordCapitalAlphabet;
             bool signalphabet = Properties.Settings.Default.PasswordSign;
 
             //パスワード文字列
             string pw_strings = "";
             if (number == true)     { pw_strings = pw_strings + "2345679"; }
             if (lowalphabet == true){ pw_strings = pw_strings + "abcdefghijknmpqrstuvwxyz"; }
-            if (capalphalet == true){ pw_strings = pw_strings + "ABCEFGHJKLNMPQRSTUVWXYZ"; }
+            if (capalphabet == true){ pw_strings = pw_strings + "ABCEFGHJKLNMPQRSTUVWXYZ"; }
             if (signalphabet == true){ pw_strings = pw_strings + "#$-=?[[]-"; }
 
             // With no character class enabled the pool is empty and getRandomIndex would divide by
             // zero. The literal "Error" is returned instead, and password_generation puts it into
             // the box.
-            if(number == false && lowalphabet == false && capalphalet == false && signalphabet == false)
+            if(number == false && lowalphabet == false && capalphabet == false && signalphabet == false)
             {
                 return "Error";
             }

@@ -40,20 +40,20 @@ namespace CalraDex.Json
         public static JSON_RTN saveFileToJsonCoreForMigration(string fileFullPath, string backupPass, string authCode, string jsonVerString, AES256CipherWithArg aes256cipher)
         {
 
-            SQLUtil.SQL_VERSION sqlVerson = SQLUtil.checkSqlVersion(fileFullPath);
+            SQLUtil.SQL_VERSION sqlVersion = SQLUtil.checkSqlVersion(fileFullPath);
             DBVersionPkg dbVersionPkg = new DBVersionPkg();
-            if (!sqlVerson.Equals(SQLUtil.SQL_VERSION.UPPER_V9))
+            if (!sqlVersion.Equals(SQLUtil.SQL_VERSION.UPPER_V9))
             {
-                if (sqlVerson.Equals(SQLUtil.SQL_VERSION.UPPER_V6))
+                if (sqlVersion.Equals(SQLUtil.SQL_VERSION.UPPER_V6))
                 {
                     dbVersionPkg.isUpperV9 = false;
                 }
-                else if (sqlVerson.Equals(SQLUtil.SQL_VERSION.UPPER_V5))
+                else if (sqlVersion.Equals(SQLUtil.SQL_VERSION.UPPER_V5))
                 {
                     dbVersionPkg.isUpperV9 = false;
                     dbVersionPkg.isUpperV6 = false;
                 }
-                else if (sqlVerson.Equals(SQLUtil.SQL_VERSION.UPPER_V4))
+                else if (sqlVersion.Equals(SQLUtil.SQL_VERSION.UPPER_V4))
                 {
                     dbVersionPkg.isUpperV9 = false;
                     dbVersionPkg.isUpperV6 = false;
@@ -71,7 +71,7 @@ namespace CalraDex.Json
             // The vault is read from a database named tmp.db in the same folder as the output
             // file, not from fileFullPath itself. The finished backup is then written over
             // fileFullPath.
-            string sortFileName = System.IO.Path.GetDirectoryName(fileFullPath) + "\\tmp.db";
+            string tmpDBFullPath = System.IO.Path.GetDirectoryName(fileFullPath) + "\\tmp.db";
 
 
             try
@@ -79,7 +79,7 @@ namespace CalraDex.Json
 
                 List<string> tmpBackupCryptList = new List<string>();
 
-                string connectionString = "Data Source=" + sortFileName + ";Version=3;";
+                string connectionString = "Data Source=" + tmpDBFullPath + ";Version=3;";
                 using (SQLiteConnection connection = new SQLiteConnection(connectionString))
                 {
                     if (connection == null)
@@ -137,13 +137,13 @@ namespace CalraDex.Json
 
                         JObject jsonAuSet = new JObject();
                         // The header is always the first line. It carries the JSON version, the
-                        // auth code and the backup code, and JsonConst.JSON_PRFIX is prepended to
+                        // auth code and the backup code, and JsonConst.JSON_PREFIX is prepended to
                         // it.
                         jsonAuSet.Add(JsonConst.JSON_VER, JsonConst.SUPPORTED_JSON_VER);
                         jsonAuSet.Add(JsonConst.JSON_KEY_AU, authCode);
                         jsonAuSet.Add(JsonConst.JSON_KEY_BK, backupPass);
                         jsonAuSet.Add("plustable_key", AES256Cipher.encryptString("iBh3HKa"));
-                        string authCodeLine = JsonConst.JSON_PRFIX + JsonConvert.SerializeObject(jsonAuSet, Formatting.None);
+                        string authCodeLine = JsonConst.JSON_PREFIX + JsonConvert.SerializeObject(jsonAuSet, Formatting.None);
                         tmpBackupCryptList.Add(authCodeLine);
                         JArray responseArray = new JArray();
 
@@ -443,7 +443,7 @@ namespace CalraDex.Json
         }
 
         /// <summary>
-        /// Reads a JSON data file as lines, with JsonConst.JSON_PRFIX stripped from the first one.
+        /// Reads a JSON data file as lines, with JsonConst.JSON_PREFIX stripped from the first one.
         /// Returns null when the first line doesn't start with it (an SQLite file or an empty one).
         /// </summary>
         public static List<string> readJsonLines(string fileFullPath)
@@ -451,12 +451,12 @@ namespace CalraDex.Json
             using (StreamReader sr = new StreamReader(fileFullPath, Encoding.UTF8))
             {
                 string line = sr.ReadLine();
-                if (line == null || !line.StartsWith(JsonConst.JSON_PRFIX))
+                if (line == null || !line.StartsWith(JsonConst.JSON_PREFIX))
                 {
                     return null;
                 }
                 var jsonLines = new List<string>();
-                jsonLines.Add(line.Substring(JsonConst.JSON_PRFIX.Length));
+                jsonLines.Add(line.Substring(JsonConst.JSON_PREFIX.Length));
                 while ((line = sr.ReadLine()) != null)
                 {
                     jsonLines.Add(line);
