@@ -336,7 +336,6 @@ namespace CalraDex
             string base64Title = AES256Cipher.encryptString(plainTitle);
             string dbConnectionString = "Data Source=" + dbPath + ";Version=3;";
             using (SQLiteConnection conn = new SQLiteConnection(dbConnectionString))
-            using (SQLiteCommand cmd = conn.CreateCommand())
             {
                 conn.Open();
                 string query = "SELECT COUNT(*) FROM " + TABLE_ITEM_ORDER + " WHERE Title=@Title";

@@ -101,7 +101,6 @@ namespace CalraDex
             //--------認証処理-------
             //***********************************
             UserCredential credential;
-            Uri uri1 = new Uri("/Resources/gdrivev3credentials.json", UriKind.Relative);
             using (var stream =
                 typeof(App).Assembly.GetManifestResourceStream("CalraDex.Resources.gdrivev3credentials.json"))
             {

@@ -38,12 +38,11 @@ namespace CalraDex
             NameList = nameList;
             IdList = idList;
 
-            ListBox listbox = listbox_gdrivefile;
-            listbox.ItemsSource = NameList;
+            listbox_gdrivefile.ItemsSource = NameList;
 
             // Double-clicking uses the OK handler; clicking blank space selects nothing, so the
             // dialog stays open.
-            listbox.MouseDoubleClick += Button_ok_Click;
+            listbox_gdrivefile.MouseDoubleClick += Button_ok_Click;
         }
 
         private void Button_ok_Click(object sender, RoutedEventArgs e)
@@ -51,9 +50,7 @@ namespace CalraDex
             // IsCancel becomes false even when nothing is selected, though the dialog only closes
             // once a selection exists.
             IsCancel = false;
-            var select = listbox_gdrivefile.SelectedItem;
-
-            if (select != null)
+            if (listbox_gdrivefile.SelectedItem != null)
             {
                 SelectedName = listbox_gdrivefile.SelectedItem.ToString();
                 SelectedId = IdList[listbox_gdrivefile.SelectedIndex];

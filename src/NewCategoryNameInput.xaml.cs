@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using System.Data.Common;
 using System.Data.SQLite;
 
 namespace CalraDex
@@ -60,8 +59,7 @@ namespace CalraDex
 			using (SQLiteConnection connection = new SQLiteConnection(connectionString))
 			using (SQLiteCommand command = connection.CreateCommand())
 			{
-				DbConnection dbCon = connection;
-				dbCon.Open();
+				connection.Open();
 				// Only rows flagged as categories are loaded into mCategoriesList.
 				command.CommandText = "SELECT Title FROM new_table WHERE Categoryflag='Category'";
 
@@ -82,7 +80,7 @@ namespace CalraDex
 						mCategoriesList.Add(dec);
 					}
 				}
-				dbCon.Close();
+				connection.Close();
 			}
 		}
 

@@ -403,17 +403,11 @@ namespace CalraDex
             if (resultList != null)
             {
                 getListBox().Items.Clear();
-                var toggleButtonTemplate = comboBox_multicategory.Template;
-                var categoryToggleButton = (ToggleButton)toggleButtonTemplate.FindName("categoryToggleButton", comboBox_multicategory);
-
-                var toggleButton = categoryToggleButton;
-                string content = "";
 
                 foreach (var category in resultList)
                 {
                     var listBox = getListBox();
                     listBox.Items.Add(category);
-                    content = content + category + ", ";
                 }
             }
         }
@@ -1122,7 +1116,7 @@ namespace CalraDex
                     // Matching on the original title lets a renamed item update its own row. Title
                     // is set to the new value in the same statement.
                     command.Parameters.AddWithValue("@OrgTitle", AES256Cipher.encryptString(mOrgTitle));
-                    int updatedRows = command.ExecuteNonQuery();
+                    command.ExecuteNonQuery();
                 }
 
 
@@ -1146,7 +1140,7 @@ namespace CalraDex
                         command.Parameters.AddWithValue("@OrderId", (orderId + 1).ToString());
                         try
                         {
-                            int result = command.ExecuteNonQuery();
+                            command.ExecuteNonQuery();
                         }
                         catch (SQLiteException ex)
                         {
@@ -1742,10 +1736,8 @@ namespace CalraDex
             // ApplyTemplate makes sure the ListBox exists even when this is called before the
             // combo box has loaded. Without it, FindName can return null.
             comboBox_multicategory.ApplyTemplate();
-            ListBox listbox1 = (ListBox)comboBox_multicategory.Template.
+            return (ListBox)comboBox_multicategory.Template.
                          FindName("categoryListBox", comboBox_multicategory);
-
-            return listbox1;
         }
 
         private void categoryListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -159,11 +159,10 @@ namespace CalraDex.Json
                                 string titleTmp = AES256Cipher.decryptString(title);
 
 
-                                string categoryTmpFlag = categoryflag;
                                 // Only rows that are not category markers are exported. A row is
                                 // skipped when its category flag contains "Item" and its decrypted
                                 // title contains "+[category]". Every other row becomes one entry.
-                                if (!(categoryTmpFlag.Contains("Item") && titleTmp.Contains("+[category]")))
+                                if (!(categoryflag.Contains("Item") && titleTmp.Contains("+[category]")))
                                 {
                                     string idNum = StringUtil.checkStringIsNumOrNot(reader[DBUtil.ID_NUM].ToString());
                                     string idTitle = Util.getStringFromObject(reader[DBUtil.ID_TITLE]);

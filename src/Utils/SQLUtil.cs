@@ -92,7 +92,7 @@ namespace CalraDex.Utils
 
             using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
-                using (SQLiteCommand command = connection.CreateCommand() as SQLiteCommand)
+                using (SQLiteCommand command = connection.CreateCommand())
                 {
                     connection.Open();
                     // CategoryやUnclassifiedを探す
@@ -173,14 +173,14 @@ namespace CalraDex.Utils
                     for (int i = 0; i < allData.Count; ++i)
                     {
                         MyDataStructure mds = allData[i];
-                        command.CommandText = "INSERT INTO " + DBUtil.TABLE_ITEM_ORDER.ToString()
+                        command.CommandText = "INSERT INTO " + DBUtil.TABLE_ITEM_ORDER
                             + " (Title, Category, OrderId) VALUES (@Title, @Category, @OrderId)";
                         // Clearing first keeps only the three parameters of the current row.
                         command.Parameters.Clear();
                         command.Parameters.AddWithValue("@Title", mds.title);
                         command.Parameters.AddWithValue("@Category", mds.category);
                         command.Parameters.AddWithValue("@OrderId", mds.orderId);
-                        int cd = command.ExecuteNonQuery();
+                        command.ExecuteNonQuery();
                     }
                     connection.Close();
                 }

@@ -15,7 +15,7 @@ namespace CalraDex.Utils
         {
             try
             {
-                int num = Int32.Parse(str);
+                Int32.Parse(str);
             }
             catch
             {
