@@ -435,9 +435,9 @@ namespace CalraDex
                     while (reader.Read())
                     {
                         // Title must be non-null text; a DBNull cell fails this cast.
-                        string orgTitle = (string)reader[0];
-                        string nextTitle = AES256Cipher.decryptString(orgTitle);
-                        mItemsList.Add(nextTitle);
+                        string encTitle = (string)reader[0];
+                        string title = AES256Cipher.decryptString(encTitle);
+                        mItemsList.Add(title);
                     }
                 }
                 connection.Close();
@@ -1123,9 +1123,9 @@ namespace CalraDex
                 // Categories checked
                 foreach (var item in items)
                 {
-                    string tmpTitle = item.ToString();
+                    string category = item.ToString();
 
-                    string encCategory = AES256Cipher.encryptString(tmpTitle + "+[category]");
+                    string encCategory = AES256Cipher.encryptString(category + "+[category]");
 
                     // The existence check uses the original title, because the order rows still
                     // carry it. Rows inserted here carry the new title.
@@ -1168,14 +1168,14 @@ namespace CalraDex
 
                 foreach (var item in list_unchecked_items)
                 {
-                    string tmpTitle = AES256Cipher.encryptString(item + "+[category]");
+                    string encCategory = AES256Cipher.encryptString(item + "+[category]");
 
                     command.Parameters.Clear();
                     command.CommandText = "DELETE FROM " + DBUtil.TABLE_ITEM_ORDER + " WHERE Title=@Title AND Category=@Category";
                     // Deletes by the original title. Unchecked pairs were not renamed above, so
                     // they still carry it.
                     command.Parameters.AddWithValue("@Title", AES256Cipher.encryptString(mOrgTitle));
-                    command.Parameters.AddWithValue("@Category", tmpTitle);
+                    command.Parameters.AddWithValue("@Category", encCategory);
                     command.ExecuteNonQuery();
                 }
 
